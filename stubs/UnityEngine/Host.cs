@@ -123,9 +123,10 @@ namespace UnityEngine
 
             // Mouse messages go to the collider under the cursor; layer 2 is "Ignore Raycast".
             GameObject hit = null;
-            if (Camera.main != null)
+            Camera camera = Camera.main;
+            if (camera != null)
             {
-                Vector3 point = Camera.main.ScreenToWorldPoint(mouse);
+                Vector3 point = camera.ScreenToWorldPoint(mouse);
                 hit = boxes.FirstOrDefault(box => box.gameObject.layer != 2 && box.Contains(point))?.gameObject;
             }
             if (hit != hovered)
@@ -149,14 +150,16 @@ namespace UnityEngine
                 }
             }
 
-            foreach (MonoBehaviour script in Live().OfType<MonoBehaviour>().Where(s => !s.started))
+            // Scripts that appear during this pass start in the next frame.
+            List<MonoBehaviour> scripts = Live().OfType<MonoBehaviour>().ToList();
+            foreach (MonoBehaviour script in scripts.Where(s => !s.started))
             {
                 script.started = true;
                 Call(script, "Start");
             }
-            foreach (MonoBehaviour script in Live().OfType<MonoBehaviour>())
+            foreach (MonoBehaviour script in scripts)
             {
-                if (script.started && script.gameObject.activeInHierarchy)
+                if (script.gameObject.activeInHierarchy)
                 {
                     Call(script, "Update");
                 }
