@@ -245,9 +245,9 @@ namespace UnityEngine
 
         private static void Remove(Object obj)
         {
-            obj.destroyed = true;
             if (obj is Component component)
             {
+                component.destroyed = true;
                 component.gameObject.components.Remove(component);
                 return;
             }
@@ -256,9 +256,16 @@ namespace UnityEngine
             RemoveTree(gameObject);
         }
 
+        /// <summary>
+        /// Marks the components too, so that their pending Invokes are dropped.
+        /// </summary>
         private static void RemoveTree(GameObject gameObject)
         {
             gameObject.destroyed = true;
+            foreach (Component component in gameObject.components)
+            {
+                component.destroyed = true;
+            }
             objects.Remove(gameObject);
             foreach (Transform child in gameObject.transform.children)
             {
