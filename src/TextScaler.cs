@@ -15,6 +15,6 @@ public class TextScaler : MonoBehaviour
     {
         // Sizes are authored for a 540-pixel-high screen, so 1080 doubles them. This runs only
         // once, at Start.
-        guiText.fontSize = (int)(initialSize * (float)Screen.height / 540.0f);
+        guiText.fontSize = (int)(initialSize * Screen.height / 540.0f);
     }
 }
